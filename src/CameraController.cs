@@ -31,6 +31,7 @@ namespace ZombDrive
 			cameraStartRotationPosition = transform.localRotation;
 			isLerping = true;
 			startedLerpingTime = Time.time;
+			InvokeRepeating ("LerpMovement", 0f, 0.05f);
 		}
 
 		IEnumerator PlayZoomInClip(){

@@ -993,6 +993,13 @@ namespace ZombDrive
                         fuelTankUpgradeButton.gameObject.transform.Find("UpgradeFirstPanel").gameObject.SetActive(true);
                     }
                 }
+
+                // A part at its last priced level shows its "upgraded" marker.
+                engineUpgradedPanel.SetActive(GameController.instance.HasMaxEngineUpgradeLevel());
+                tireUpgradedPanel.SetActive(GameController.instance.HasMaxTireUpgradeLevel());
+                adrenalineTimeUpgradedPanel.SetActive(GameController.instance.HasMaxAdrenalineTimeUpgradeLevel());
+                shieldUpgradedPanel.SetActive(GameController.instance.HasMaxShieldUpgradeLevel());
+                fuelTankUpgradedPanel.SetActive(GameController.instance.HasMaxFuelTankUpgradeLevel());
             }
             else
             {

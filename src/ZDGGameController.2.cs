@@ -23,6 +23,7 @@ namespace ZombDrive
         public Button adrenalineButton;
         public float adrenalineModeSlowmotionTime = 0.2f;
         public float streetEdge = 2f;
+        public float turnDistanceConstant = 40f;
 
         internal Camera cameraObject;
         internal Transform cameraHolder;
@@ -36,7 +37,7 @@ namespace ZombDrive
         public string turnButton = "Fire1";
         internal float loseHealthDelayCount = 0f;
         public float loseHealthDelay = 1f;
-        public string mainMenuLevelName = "StartMenu";
+        public string mainMenuLevelName = "MainMenu";
         public string confirmButton = "Submit";
         public string pauseButton = "Cancel";
         [System.NonSerialized]

@@ -10,10 +10,10 @@ namespace ZombDrive {
 		[HideInInspector]
 		public float adrenaline = 0;
 
-		float healthMax;
-		float engineMax;
-		float tiresMax;
-		float fuelMax;
+		[HideInInspector] public float healthMax;
+		[HideInInspector] public float engineMax;
+		[HideInInspector] public float tiresMax;
+		[HideInInspector] public float fuelMax;
 
 		public float health = 100;
 		

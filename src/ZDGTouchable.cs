@@ -10,7 +10,7 @@ namespace ZombDrive {
 	public class ZDGTouchable : MonoBehaviour {
 
 		// The list of all objects that can be touched
-		public enum ObjectType {Adrenaline, FullAdrenaline, Tree, Barrel, Rock, MaxDamage, StreetEdge, Zombie, Sand, SmallDamageObject, Cone, RoadBlocker1, RoadBlocker2, BarrelBlue, BarrelGreen, ZombieMoneyTaker};
+		public enum ObjectType {Adrenaline, FullAdrenaline, Tree, Barrel, Rock, MaxDamage, StreetEdge, Zombie, Sand, SmallDamageObject, Cone, RoadBlocker1, RoadBlocker2, BarrelBlue, BarrelGreen, ZombieMoneyTaker, SmallAdrenalinePlus};
 		
 		[Tooltip("The tag of the object that can touch this block")]
 		public string touchTargetTag = "Player";
