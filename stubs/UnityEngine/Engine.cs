@@ -50,6 +50,7 @@ namespace StandIn
         /// <summary>Drops every object and all engine state, for a new run in the same process.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in roots) MarkDestroyed(go);
             roots.Clear(); behaviours.Clear(); colliders.Clear(); destroyQueue.Clear(); invokes.Clear();
             coroutines.Clear(); requests.Clear(); pendingAwake.Clear(); overlaps.Clear();
             pendingScene = null; ActiveScene = string.Empty; QuitRequested = false; frameCount = 0;
@@ -89,6 +90,13 @@ namespace StandIn
             {
                 if (c is MonoBehaviour m && c.gameObject.activeInHierarchy) Activate(m);
             }
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
+            go.destroyed = true;
+            foreach (Component c in go.components) c.destroyed = true;
+            foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
         }
 
         internal static void RequestScene(string name) { pendingScene = name; }
@@ -177,6 +185,7 @@ namespace StandIn
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
+            if (loading) return;
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour m) || m.destroyed) continue;
