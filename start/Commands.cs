@@ -31,22 +31,23 @@ namespace ZombDrive.Start
             string rest = line.Trim().Substring(words[0].Length).Trim();
             try
             {
+                Action input;
                 switch (words[0])
                 {
                     case "tap":
-                    case "toggle": Engine.Tap(Find(rest)); break;
-                    case "hold": Engine.PointerDown(Find(rest)); break;
-                    case "release": Engine.PointerUp(Find(rest)); break;
-                    case "drag": Engine.Drag(Find(rest.Substring(0, rest.LastIndexOf(' '))), Number(words[words.Length - 1])); break;
-                    case "type": Engine.Type(Find(words[1]), rest.Substring(words[1].Length).Trim()); break;
-                    case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), words.Length < 3 || words[2] != "up"); break;
-                    case "button": Engine.Button(rest); break;
-                    case "touch": Engine.Touch(new Vector2(Number(words[1]), Number(words[2]))); break;
+                    case "toggle": { GameObject target = Find(rest); input = () => Engine.Tap(target); break; }
+                    case "hold": { GameObject target = Find(rest); input = () => Engine.PointerDown(target); break; }
+                    case "release": { GameObject target = Find(rest); input = () => Engine.PointerUp(target); break; }
+                    case "drag": { GameObject target = Find(rest.Substring(0, rest.LastIndexOf(' '))); float dx = Number(words[words.Length - 1]); input = () => Engine.Drag(target, dx); break; }
+                    case "type": { GameObject target = Find(words[1]); input = () => Engine.Type(target, rest.Substring(words[1].Length).Trim()); break; }
+                    case "key": { KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]); Engine.Key(key, words.Length < 3 || words[2] != "up"); input = null; break; }
+                    case "button": Engine.Button(rest); input = null; break;
+                    case "touch": Engine.Touch(new Vector2(Number(words[1]), Number(words[2]))); input = null; break;
                     case "wait": Engine.Run(Number(rest)); return output;
                     case "show": return Engine.Show();
                     default: throw new ArgumentException("unknown verb " + words[0]);
                 }
-                Engine.Frame();
+                Engine.Frame(input);
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {

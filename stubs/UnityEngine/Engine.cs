@@ -107,7 +107,8 @@ namespace StandIn
             for (int i = (int)Math.Round(seconds / Step); i > 0 && !QuitRequested; i--) Frame();
         }
 
-        public static void Frame()
+        /// <summary>One frame; the player's input, if any, is handled after Start, as the event system does.</summary>
+        public static void Frame(Action input = null)
         {
             foreach (Action finish in requests.ToArray()) finish();
             requests.Clear();
@@ -125,6 +126,7 @@ namespace StandIn
                 if (!any) break;
             }
             Triggers();
+            if (input != null) Guard(input);
             Broadcast("Update");
             RunInvokes();
             RunCoroutines();
