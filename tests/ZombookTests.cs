@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ZombDrive.Tests
@@ -63,14 +64,14 @@ namespace ZombDrive.Tests
 
         /// <summary>A name another player has is refused and the editor opens again; a free one is shown.</summary>
         [Fact]
-        public void TakenPlayerNameIsRefused()
+        public async Task TakenPlayerNameIsRefused()
         {
             using (Game game = new Game(withServer: true))
             {
                 using (HttpClient http = new HttpClient())
                 {
                     string json = "{\"fbUserId\":\"200\",\"playerName\":\"Bob\"}";
-                    http.PostAsync("http://127.0.0.1:" + game.Port + "/api/save-player-name/key", new FormUrlEncodedContent(new Dictionary<string, string> { ["json"] = json })).Wait();
+                    await http.PostAsync("http://127.0.0.1:" + game.Port + "/api/save-player-name/key", new FormUrlEncodedContent(new Dictionary<string, string> { ["json"] = json }));
                 }
                 game.ToMenu();
                 LogIn(game);

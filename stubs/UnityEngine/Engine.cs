@@ -84,6 +84,8 @@ namespace StandIn
             loading = true;
             try { builder(); }
             finally { loading = false; }
+            behaviours.RemoveAll(m => m.transform.root.gameObject.template);
+            colliders.RemoveAll(c => c.transform.root.gameObject.template);
             Component[] created = pendingAwake.ToArray();
             pendingAwake.Clear();
             foreach (Component c in created)
