@@ -900,7 +900,8 @@ namespace ZombDrive
             SetActiveUpgradeLevels();
 
             // Every cost panel is reset to the affordable colour and every "upgraded" marker is
-            // hidden first. The owned-car branch then dims the ones the player can't afford.
+            // hidden first. The owned-car branch then dims the ones the player can't afford and
+            // shows the markers of the maxed parts.
             engineUpgradeButton.gameObject.transform.Find("CostPanel").gameObject.GetComponent<Image>().color = new Color32(18, 87, 45, 255);
             tireUpgradeButton.gameObject.transform.Find("CostPanel").gameObject.GetComponent<Image>().color = new Color32(18, 87, 45, 255);
             adrenalineTimeUpgradeButton.gameObject.transform.Find("CostPanel").gameObject.GetComponent<Image>().color = new Color32(18, 87, 45, 255);
@@ -994,7 +995,6 @@ namespace ZombDrive
                     }
                 }
 
-                // A part at its last priced level shows its "upgraded" marker.
                 engineUpgradedPanel.SetActive(GameController.instance.HasMaxEngineUpgradeLevel());
                 tireUpgradedPanel.SetActive(GameController.instance.HasMaxTireUpgradeLevel());
                 adrenalineTimeUpgradedPanel.SetActive(GameController.instance.HasMaxAdrenalineTimeUpgradeLevel());
