@@ -116,6 +116,10 @@ namespace ZombDrive.Start
             player.heliCamController.fromPosition = new Vector3(60f, 0f, 0f);
             player.heliCamController.toPosition = new Vector3(70f, 0f, 0f);
             player.heliCamController.movementSpeed = 0.5f;
+            GameObject wreck = Build.Prefab("CarDeathEffect");
+            ZDGGibExplode gibs = wreck.AddComponent<ZDGGibExplode>();
+            gibs.gibs = new[] { Build.Node(wreck.transform, "Door").AddComponent<Rigidbody>(), Build.Node(wreck.transform, "Wheel").AddComponent<Rigidbody>() };
+            player.car1DeathEffect = player.car2DeathEffect = player.car3DeathEffect = player.car4DeathEffect = player.car5DeathEffect = player.car6DeathEffect = wreck;
             Build.Fill(player);
 
             GameObject music = new GameObject("GameplayMusic", typeof(AudioSource)) { tag = "Sound" };
@@ -158,10 +162,14 @@ namespace ZombDrive.Start
                 },
             };
             GameObject adrenaline = Touchable("AdrenalinePickup", "AddAdrenaline", ZDGTouchable.ObjectType.SmallAdrenalinePlus, Effect("PickupEffect", ZDGPlaySound.SoundToPlay.PickupEffect));
+            JumpAndRotate spin = adrenaline.AddComponent<JumpAndRotate>();
+            spin.speed = 90f;
+            spin.jumpAmplitude = 0.3f;
             generator.pickups = new[] { new Pickup { spawnObject = adrenaline, rate = 10 } };
             generator.avoidableRanges = chapter ? new[] { new AvoidableRange { from = 300f, to = 330f } } : new AvoidableRange[0];
 
             EnvironmentController environment = new GameObject("Environment").AddComponent<EnvironmentController>();
+            environment.gameObject.AddComponent<ZombRun.StaticBatcher>();
             environment.zdgGameController = zdg;
             zdg.environmentController = environment;
             environment.repeatingBaseGround1 = Build.Fill(Build.Thing("RepeatingBaseGround1", new Vector3(0f, 0f, -39f), Vector3.zero).AddComponent<RepeatingBaseGroundController>()).transform;
@@ -274,6 +282,7 @@ namespace ZombDrive.Start
             gameOver.previousProgressSlider = Build.Add<Slider>(ui, "PreviousProgressSlider");
             gameOver.currentProgressSlider = Build.Add<Slider>(ui, "CurrentProgressSlider");
             gameOver.garageButton = Build.Tap(ui, "GarageButton", zdg.MainMenu).gameObject;
+            ui.gameObject.AddComponent<ZDGSelectButton>().selectedButton = gameOver.garageButton;
             gameOver.earnDoubleButton = Build.Tap(ui, "EarnDoubleButton", gameOver.DoubleZombBucks).gameObject;
             Build.Tap(ui, "RestartButton", zdg.Restart);
             GameObject rateUs = Build.Node(over.transform, "RateUsPanel", false);
