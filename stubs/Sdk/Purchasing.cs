@@ -21,7 +21,6 @@ namespace UnityEngine.Purchasing
     {
         internal Product(string id) { definition = new ProductDefinition(id); }
         public ProductDefinition definition { get; }
-        public bool availableToPurchase { get { return true; } }
     }
 
     public class ProductCollection
