@@ -64,10 +64,9 @@ namespace ZombDrive.Start
         }
 
         /// <summary>A 3D object at a place, with a box of the given size when size is not zero.</summary>
-        public static GameObject Thing(string name, Vector3 position, Vector3 size, Transform parent = null)
+        public static GameObject Thing(string name, Vector3 position, Vector3 size)
         {
             GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
             go.transform.position = position;
             if (size.x != 0f) go.AddComponent<BoxCollider>().size = size;
             return go;
