@@ -107,6 +107,7 @@ namespace ZombDrive.Start
             player.activeCamera = mainCamera;
             player.cameraAimation = cameraAnimation;
             GameObject heliCamera = Build.Thing("HeliCamera", new Vector3(0f, 30f, 0f), Vector3.zero);
+            heliCamera.tag = "MainCamera";
             heliCamera.SetActive(false);
             Camera heli = heliCamera.AddComponent<Camera>();
             heliCamera.AddComponent<Grayscale>().enabled = false;

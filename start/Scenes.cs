@@ -170,7 +170,6 @@ namespace ZombDrive.Start
             Build.Tap(menuPanel, "CreditsButton", menu.OpenCreditsPanel);
             Build.Tap(menuPanel, "SaleButton", menu.OpenSalePanel);
             Build.Tap(menuPanel, "QuitButton", () => menu.quitPanel.SetActive(true));
-            Build.Tap(menuPanel, "DevelopmentButton", () => menu.developmentPanel.SetActive(true));
             Build.Tap(menuPanel, "FollowUsButton", () => menu.OpenURL("https://example.com/zombdrive"));
             menu.helpLinesScrollViewContent = Build.Node(menuPanel, "TipsScrollView/Content").transform;
             menu.helpLineTextPrefab = Build.Prefab("HelpLineText", typeof(RectTransform), typeof(Text));
@@ -195,6 +194,7 @@ namespace ZombDrive.Start
                 menu.carItems[i] = car;
             }
             menu.playButton = Build.Tap(garage, "PlayButton", menu.PlayChapter);
+            Build.Tap(garage, "DevelopmentButton", () => menu.developmentPanel.SetActive(true));
             menu.engineUpgradeButton = Upgrade(menu, garage, "EngineUpgradeButton", "engine");
             menu.tireUpgradeButton = Upgrade(menu, garage, "TireUpgradeButton", "tires");
             menu.adrenalineTimeUpgradeButton = Upgrade(menu, garage, "AdrenalineTimeUpgradeButton", "adrenalineTime");

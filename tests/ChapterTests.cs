@@ -45,7 +45,7 @@ namespace ZombDrive.Tests
             for (int i = 0; i < 400 && !game.Level.isGameOver && game.Player.transform.position.z < z; i++) game.Do("wait 0.5");
         }
 
-        /// <summary>The tank runs dry at the first fuel end; one upgrade later the car passes it and the tires blow.</summary>
+        /// <summary>A held touch reads through the heli camera; the tank runs dry at the first fuel end; one upgrade later the car passes it and the tires blow.</summary>
         [Fact]
         public void RoadTriggersActByUpgradeStage()
         {
@@ -54,6 +54,10 @@ namespace ZombDrive.Tests
                 DriveTo(game, Start.Drive.PlayerStartZ + (Start.Drive.LevelEndZ - Start.Drive.PlayerStartZ) * 0.05f);
                 Assert.True(game.Controller.HasAchievement(1));
                 Assert.Equal("NEW DISTANCE ACHIEVEMENT UNLOCKED", game.Text("AchievementsNotificationsText"));
+                DriveTo(game, 200f);
+                Assert.NotNull(game.Find("HeliCamera"));
+                game.Do("touch 960 540");
+                Assert.NotEqual("", game.Text("SteerText"));
                 DriveTo(game, 450f);
                 Assert.Equal(0f, game.Player.fuel);
                 Assert.InRange(game.Player.transform.position.z, 400f, 420f);

@@ -4,17 +4,18 @@ namespace ZombDrive.Tests
 {
     public class DevelopmentTests
     {
-        /// <summary>A level typed into the development panel is set, and closing the panel saves it.</summary>
+        /// <summary>A level typed into the garage's development panel is the one the next drive starts with.</summary>
         [Fact]
-        public void DevelopmentPanelSetsALevelAndSavesOnClose()
+        public void DevelopmentPanelLevelReachesTheDrive()
         {
             using (Game game = new Game())
             {
                 game.ToMenu();
-                game.Do("tap DevelopmentButton");
-                Assert.Equal("1", game.Find("EngineUpgradeLevelInputField").GetComponent<UnityEngine.UI.InputField>().text);
-                game.Do("type EngineUpgradeLevelInputField 7", "tap DevelopmentPanel/CloseButton");
-                Assert.Equal(7L, game.SaveFile()["engineUpgradeLevel"]);
+                game.Do("tap Chapter1Item", "tap DevelopmentButton");
+                Assert.Equal("1", game.Find("ShieldUpgradeLevelInputField").GetComponent<UnityEngine.UI.InputField>().text);
+                game.Do("type ShieldUpgradeLevelInputField 40", "tap DevelopmentPanel/CloseButton", "tap PlayButton", "wait 0.5");
+                ShieldStats shield = game.Controller.carStats["car1"].shieldStats;
+                Assert.Equal(shield.startQty + 39 * shield.additionalPerLevel, game.Player.healthMax);
             }
         }
 
@@ -24,7 +25,7 @@ namespace ZombDrive.Tests
             using (Game game = new Game())
             {
                 game.ToMenu();
-                game.Do("tap DevelopmentButton", "type DamageFromRockInputField rocks");
+                game.Do("tap Chapter1Item", "tap DevelopmentButton", "type DamageFromRockInputField rocks");
                 Assert.Equal(-8, game.Controller.damageFromRock);
                 game.Do("type DamageFromRockInputField 12");
                 Assert.Equal(12, game.Controller.damageFromRock);
