@@ -103,8 +103,7 @@ namespace ZombDrive
 			shakeDuration = duration;
 			startDuration = shakeDuration;
 			if (isRunning) {
-				StopCoroutine (Shake ());
-				StopCoroutine (ShakeHorizontal ());
+				StopAllCoroutines ();
 			}
 			if (gameObject.activeInHierarchy) {
 				StartCoroutine(Shake());
@@ -208,7 +207,7 @@ namespace ZombDrive
 					cameraStartTransformPositionAfterZoom = transform.localPosition;
 
 					CancelInvoke ("ZoomMovement");
-
+					InvokeRepeating ("ZoomOutMovement", 0f, 0.05f);
 				}
 			}
 		}

@@ -22,7 +22,9 @@ namespace ZombDrive
             priceText = transform.Find("PriceText").gameObject;
             claimNowText = transform.Find("ClaimNowText").gameObject;
 
-            // Runs immediately at 0 seconds, so side 1 (details) shows first.
+            // Runs immediately at 0 seconds, so side 1 (details) shows first. The repeat of an
+            // earlier enable is cancelled first, so only one runs.
+            CancelInvoke("RotateSides");
             InvokeRepeating("RotateSides", 0f, 1f);
         }
 

@@ -9,6 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
 using System.Security.Cryptography;
 using System.IO;
+using System.Reflection;
 
 namespace ZombDrive
 {
@@ -318,7 +319,7 @@ namespace ZombDrive
 			carStats["car2"].tireStats.upgradePrices[7] = 37000;
 			carStats["car2"].tireStats.upgradePrices[8] = 57000;
 			carStats["car2"].tireStats.upgradePrices[9] = 82000;
-			carStats["car2"].tireStats.upgradePrices[10] = 11100;
+			carStats["car2"].tireStats.upgradePrices[10] = 111000;
 			carStats["car2"].tireStats.upgradePrices[11] = 145000;
 			carStats["car2"].tireStats.upgradePrices[12] = 182000;
 			carStats["car2"].tireStats.upgradePrices[13] = 225000;
@@ -404,7 +405,7 @@ namespace ZombDrive
 			carStats["car3"].tireStats.upgradePrices[7] = 37000;
 			carStats["car3"].tireStats.upgradePrices[8] = 57000;
 			carStats["car3"].tireStats.upgradePrices[9] = 82000;
-			carStats["car3"].tireStats.upgradePrices[10] = 11100;
+			carStats["car3"].tireStats.upgradePrices[10] = 111000;
 			carStats["car3"].tireStats.upgradePrices[11] = 145000;
 			carStats["car3"].tireStats.upgradePrices[12] = 182000;
 			carStats["car3"].tireStats.upgradePrices[13] = 225000;
@@ -490,7 +491,7 @@ namespace ZombDrive
 			carStats["car4"].tireStats.upgradePrices[7] = 37000;
 			carStats["car4"].tireStats.upgradePrices[8] = 57000;
 			carStats["car4"].tireStats.upgradePrices[9] = 82000;
-			carStats["car4"].tireStats.upgradePrices[10] = 11100;
+			carStats["car4"].tireStats.upgradePrices[10] = 111000;
 			carStats["car4"].tireStats.upgradePrices[11] = 145000;
 			carStats["car4"].tireStats.upgradePrices[12] = 182000;
 			carStats["car4"].tireStats.upgradePrices[13] = 225000;
@@ -575,7 +576,7 @@ namespace ZombDrive
 			carStats["car5"].tireStats.upgradePrices[7] = 37000;
 			carStats["car5"].tireStats.upgradePrices[8] = 57000;
 			carStats["car5"].tireStats.upgradePrices[9] = 82000;
-			carStats["car5"].tireStats.upgradePrices[10] = 11100;
+			carStats["car5"].tireStats.upgradePrices[10] = 111000;
 			carStats["car5"].tireStats.upgradePrices[11] = 145000;
 			carStats["car5"].tireStats.upgradePrices[12] = 182000;
 			carStats["car5"].tireStats.upgradePrices[13] = 225000;
@@ -1362,6 +1363,10 @@ namespace ZombDrive
 			jsonData.AddField("fbUserId", FBManager.GetFBUserId());
 			jsonData.AddField("fullName", FBManager.GetFBFullName());
 			
+			// What the server last got. A failed save puts back the fields it sent, so the next
+			// save sends them again.
+			PropertyInfo[] sentFields = typeof(ChangedPlayerDataForServer).GetProperties();
+			object[] lastSent = Array.ConvertAll(sentFields, field => field.GetValue(null));
 			bool somethingChanged = false;
 			
 			if (playerMetadata != ChangedPlayerDataForServer.playerMetadata)
@@ -1556,6 +1561,10 @@ namespace ZombDrive
 			 
 				if(www.isError) {
 					Debug.Log(www.error);
+					for (int i = 0; i < sentFields.Length; i++)
+					{
+						if (jsonData.HasField(sentFields[i].Name)) sentFields[i].SetValue(null, lastSent[i]);
+					}
 				}
 				else {
 					Debug.Log("Player data saved to server");
@@ -1588,6 +1597,7 @@ namespace ZombDrive
 						Debug.Log("The save hashes are not same.");
 						File.Delete(Application.persistentDataPath + "/playerData.dat");
 						Application.Quit();
+						return;
 					}
 
 				}
@@ -1725,9 +1735,9 @@ namespace ZombDrive
 					dataLoadedFromServer = true;
 					
 					Debug.Log("loaded from server");
-					callback();
 				}
 			}
+			callback();
 		}
 		
 		public void GetServerTime(Action<DateTime> callback)
@@ -1954,8 +1964,7 @@ namespace ZombDrive
 				curPayout = 60;
 				curPayout += 140;
 				curPayout += 220;
-				curPayout += 300;
-				curPayout += (totalChapterDistance - 80) * 20;
+				curPayout += (totalChapterDistance - 60) * 15;
 			}
 			
 			//stage 5
@@ -1964,7 +1973,8 @@ namespace ZombDrive
 				curPayout = 60;
 				curPayout += 140;
 				curPayout += 220;
-				curPayout += (totalChapterDistance - 60) * 15;
+				curPayout += 300;
+				curPayout += (totalChapterDistance - 80) * 20;
 			}
 			
 			return curPayout;

@@ -569,11 +569,12 @@ namespace ZombDrive
         {
             GameController.instance.GetServerTime((localTimeFromServerTime) =>
             {
-                // Closing the panel here does not stop the code below, which still credits a
-                // reward even when none is ready.
+                // With no reward ready (a second tap, say), the panel closes and nothing is
+                // credited.
                 if (!GameController.instance.DailyRewardReady())
                 {
                     dailyRewardPanel.SetActive(false);
+                    return;
                 }
 
                 int whichReward = GameController.instance.WhichDailyRewardIsReady();
@@ -1296,14 +1297,15 @@ namespace ZombDrive
 
         IEnumerator ShowDistanceDrivenLeaderboardsCoroutine()
         {
+            UnityWebRequest www = UnityWebRequest.Get(GameController.instance.serverUrl + "/api/get-leaderboard-distance-driven-items/" + GameController.instance.serverAPIKey);
+            yield return www.Send();
+
+            // Cleared once the answer is here, so two waiting refreshes don't both add rows.
             foreach (GameObject leaderboardItemGameObject in leaderboardItemGameObjects)
             {
                 Destroy(leaderboardItemGameObject);
             }
             leaderboardItemGameObjects.Clear();
-
-            UnityWebRequest www = UnityWebRequest.Get(GameController.instance.serverUrl + "/api/get-leaderboard-distance-driven-items/" + GameController.instance.serverAPIKey);
-            yield return www.Send();
 
             if (www.isError)
             {
@@ -1329,8 +1331,7 @@ namespace ZombDrive
 
                     leaderboardItemGameObjects.Add(leaderboardItemGameObject);
                     // Each row's profile picture loads in its own coroutine. If the row is
-                    // destroyed by a refresh before the image arrives, that coroutine's Find
-                    // fails.
+                    // destroyed by a refresh before the image arrives, the image is dropped.
                     StartCoroutine(GetFBProfileImage(leaderboardItemGameObject, fbUserId));
                 }
             }
@@ -1343,19 +1344,23 @@ namespace ZombDrive
             WWW www = new WWW("https://graph.facebook.com/" + fbUserId + "/picture");
             yield return www;
 
-            leaderboardItemGO.transform.Find("ProfileImage").GetComponent<RawImage>().texture = www.texture;
+            if (leaderboardItemGO)
+            {
+                leaderboardItemGO.transform.Find("ProfileImage").GetComponent<RawImage>().texture = www.texture;
+            }
         }
 
         IEnumerator ShowZombiesKilledLeaderboardsCoroutine()
         {
+            UnityWebRequest www = UnityWebRequest.Get(GameController.instance.serverUrl + "/api/get-leaderboard-zombies-killed-items/" + GameController.instance.serverAPIKey);
+            yield return www.Send();
+
+            // Cleared once the answer is here, so two waiting refreshes don't both add rows.
             foreach (GameObject leaderboardItemGameObject in leaderboardItemGameObjects)
             {
                 Destroy(leaderboardItemGameObject);
             }
             leaderboardItemGameObjects.Clear();
-
-            UnityWebRequest www = UnityWebRequest.Get(GameController.instance.serverUrl + "/api/get-leaderboard-zombies-killed-items/" + GameController.instance.serverAPIKey);
-            yield return www.Send();
 
             if (www.isError)
             {

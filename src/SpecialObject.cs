@@ -42,7 +42,7 @@ namespace ZombDrive
             // Waits exactly the length of the clip before handing control back.
             yield return new WaitForSeconds(cameraAnim.GetClip("SHOW-SPECIAL-OBJECT").length);
             cameraOrbitTransform.localPosition = oldCameraOrbitTransformPosition;
-            cameraOrbitTransform.rotation = oldCameraOrbitTransformRotation;
+            cameraOrbitTransform.localRotation = oldCameraOrbitTransformRotation;
 			zdgGameController.MoveForwardSlowly();
             gameObject.SetActive(false);
         }

@@ -310,12 +310,15 @@ namespace ZombDrive
             {
                 if (isGameOver || chapterEndReached || failedEngine || tiresBlowed)
                 {
-                    if (Input.GetButtonDown(confirmButton))
+                    // Restart and the menu wait until GameEnd has saved the run and shown the
+                    // results.
+                    bool resultsShown = !gameOverCanvas || gameOverCanvas.gameObject.activeInHierarchy;
+                    if (resultsShown && Input.GetButtonDown(confirmButton))
                     {
                         Restart();
                     }
 
-                    if (Input.GetButtonDown(pauseButton))
+                    if (resultsShown && Input.GetButtonDown(pauseButton))
                     {
                         MainMenu();
                     }
@@ -407,7 +410,10 @@ namespace ZombDrive
                             {
                                 adrenalineModeLeftTime -= Time.deltaTime;
                                 adrenalineTimeLeftSliderFill.fillAmount = adrenalineModeLeftTime / startedAdrenalineTime;
-                                playerTransform.Translate(Vector3.forward * Time.deltaTime * playerObject.adrenalineModeSpeed, Space.Self);
+                                if (moveForward)
+                                {
+                                    playerTransform.Translate(Vector3.forward * Time.deltaTime * playerObject.adrenalineModeSpeed, Space.Self);
+                                }
                                 // In adrenaline mode, the road edges are measured from the spawn
                                 // point's x, not from 0.
                                 if (playerTransform.position.x < adrenalineModeSpawnPoint.position.x - streetEdge || playerTransform.position.x > adrenalineModeSpawnPoint.position.x + streetEdge)
@@ -1195,7 +1201,8 @@ namespace ZombDrive
 
         /// <summary>
         /// isGameOver is set before the wait, so Update switches to the coasting and restart-input
-        /// branch straight away. The results are saved only after the delay.
+        /// branch straight away. The results are saved only after the delay, and restart input
+        /// waits for them.
         /// </summary>
         IEnumerator GameEnd(float delay)
         {

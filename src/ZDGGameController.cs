@@ -86,23 +86,15 @@ namespace ZombDrive
         }
 
         public void SetupGameOverScreen() {
-            if (player.fuel <= 0) {
-                outOfFuelGameOverUITitle.SetActive(true);
-            }
+            // Each title is set on or off, so a title from a game over before a rewind doesn't
+            // stay.
+            outOfFuelGameOverUITitle.SetActive(player.fuel <= 0);
             // "Wasted" appears only when health ran out without a tire or engine failure, so one
             // cause title wins over the other.
-            if (player.health <= 0 && gameController.tiresBlowed == false && gameController.failedEngine == false) {
-                wastedGameOverUITitle.SetActive(true);
-            }
-            if (gameController.tiresBlowed) {
-                tireBlowoutGameOverUITitle.SetActive(true);
-            }
-            if (gameController.failedEngine) {
-                engineFailureGameOverUITitle.SetActive(true);
-            }
-            if (gameController.chapterEndReached) {
-                chapterEndUITitle.SetActive(true);
-            }
+            wastedGameOverUITitle.SetActive(player.health <= 0 && gameController.tiresBlowed == false && gameController.failedEngine == false);
+            tireBlowoutGameOverUITitle.SetActive(gameController.tiresBlowed);
+            engineFailureGameOverUITitle.SetActive(gameController.failedEngine);
+            chapterEndUITitle.SetActive(gameController.chapterEndReached);
 
             vrBar.GetComponent<RectTransform>().localPosition = new Vector2 (-100f, 140f);
             vrBar.GetComponent<RectTransform>().sizeDelta = new Vector2 (7f, 120f);
@@ -559,7 +551,11 @@ namespace ZombDrive
                 audioSource.clip = (loopingSoundUsed == false)? mainGameplayMusicClip : loopingGameplayMusicClip;
             }
             audioSource.Play();
-            StartCoroutine("WaitForFirstSongEnd");
+            // The adrenaline track loops until the mode ends; only the regular track waits for its
+            // end.
+            if (!isAdrenalineModeOn) {
+                StartCoroutine("WaitForFirstSongEnd");
+            }
         }
 
         /// <summary>

@@ -54,6 +54,24 @@ namespace ZombDrive.Tests
             }
         }
 
+        /// <summary>A rock that takes the last shield point wrecks the car: the death shake runs its full time, and confirm pressed before the results doesn't lose the run.</summary>
+        [Fact]
+        public void RockOnTheLastShieldPointWrecksTheCar()
+        {
+            using (Game game = FreeModeDrive())
+            {
+                game.Player.health = 1f;
+                game.Place("Rock", 3f);
+                game.Do("wait 0.5", "button Submit");
+                Assert.True(game.Level.isGameOver);
+                game.Do("wait 0.8");
+                Assert.InRange(game.Level.mainCameraTransform.localRotation.eulerAngles.y, 0.1f, 359.9f);
+                game.Do("wait 1");
+                Assert.NotNull(game.Find("GameOverCanvas/RewindPanel"));
+                Assert.Equal("1", game.Controller.GetPlayerMetadataValue("driveCount"));
+            }
+        }
+
         [Fact]
         public void SteeringIntoTheEdgeBouncesAndDamages()
         {

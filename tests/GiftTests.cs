@@ -66,7 +66,7 @@ namespace ZombDrive.Tests
             }
         }
 
-        /// <summary>The daily reward's streak goes on the next day and starts again after a gap.</summary>
+        /// <summary>The daily reward's streak goes on the next day and starts again after a gap; a second tap pays nothing more.</summary>
         [Theory]
         [InlineData(1, 4, 2000)]
         [InlineData(3, 1, 100)]
@@ -81,7 +81,8 @@ namespace ZombDrive.Tests
                 game.Do("tap ZombookButton", "tap LoginButton", "wait 0.5");
                 Assert.Equal(amount.ToString(), game.Text("Day" + day + "On/PriceText"));
                 Assert.NotNull(game.Find("Day" + (day == 1 ? 2 : 1) + "Off"));
-                game.Do("tap ReceiveButton", "wait 0.2");
+                // Tapped twice before the server's time comes back: one reward only.
+                game.Do("tap ReceiveButton", "tap ReceiveButton", "wait 0.2");
                 Assert.Equal(amount, game.Controller.zombBucks);
                 Assert.Equal(day, game.Controller.lastRewardReceived);
                 Assert.NotNull(game.Find("DailyRewardReceivedPanel"));

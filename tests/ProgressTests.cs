@@ -31,7 +31,7 @@ namespace ZombDrive.Tests
             }
         }
 
-        /// <summary>A save file changed behind the checksum's back is deleted and the game quits.</summary>
+        /// <summary>A save file changed behind the checksum's back is deleted, its values unused, and the game quits; the next start is a new game's.</summary>
         [Fact]
         public void TamperedSaveIsDeletedAndTheGameQuits()
         {
@@ -42,8 +42,9 @@ namespace ZombDrive.Tests
 
                 game.Start();
                 Assert.True(Engine.QuitRequested);
+                Assert.Equal(0, game.Controller.zombBucks);
                 game.Start();
-                Assert.True(game.Controller.firstTimePlay);
+                Assert.True(game.Controller.HasCar("car1"));
                 Assert.Equal(0, game.Controller.zombBucks);
             }
         }

@@ -36,6 +36,31 @@ namespace ZombDrive.Tests
             }
         }
 
+        /// <summary>With the server out, login still shows the player, and what a failed save held reaches the server once it is back.</summary>
+        [Fact]
+        public void ServerOutageLosesNoProgress()
+        {
+            using (Game game = new Game(withServer: true))
+            {
+                string server = game.Controller.serverUrl;
+                game.Controller.serverUrl = "http://127.0.0.1:1";
+                game.ToMenu(zombBucks: 300);
+                LogIn(game);
+                Assert.Equal("Test Player", game.Text("FBFullName"));
+                Assert.NotNull(game.Find("LeaderboardsChaptersPanel"));
+                game.Do("tap FBPanel/CloseButton", "tap Chapter1Item", "tap EngineUpgradeButton", "tap UpgradeButton", "wait 0.5");
+
+                game.Controller.serverUrl = server;
+                game.Do("wait 31");
+                File.Delete(Path.Combine(game.Data, "playerData.dat"));
+                game.Start();
+                game.ToMenu();
+                LogIn(game);
+                Assert.Equal(210, game.Controller.zombBucks);
+                Assert.Equal(2, game.Controller.engineUpgradeLevel);
+            }
+        }
+
         /// <summary>A reached achievement is collected from its row: reward credited, marked collected, badge updated.</summary>
         [Fact]
         public void CollectingAnAchievementCreditsItsReward()
