@@ -33,7 +33,7 @@ namespace ZombDrive {
 			// Spawns 100 obstacles 0.5 apart in z, spanning 50 units ahead, each within 2 units
 			// sideways of the spawn point.
 			for (int i = 0; i < 100; i++) {
-				GameObject obstacle = (GameObject)Instantiate(zombies[Random.Range(0, zombies.Length)], new Vector3 (Random.Range(zdgGameController.adrenalineModeSpawnPoint.position.x - 2f, zdgGameController.adrenalineModeSpawnPoint.position.x + 2f), 0f, transform.position.z + spawnGap), Quaternion.identity);		
+				GameObject obstacle = Instantiate(zombies[Random.Range(0, zombies.Length)], new Vector3 (Random.Range(zdgGameController.adrenalineModeSpawnPoint.position.x - 2f, zdgGameController.adrenalineModeSpawnPoint.position.x + 2f), 0f, transform.position.z + spawnGap), Quaternion.identity);		
 				obstacle.gameObject.GetComponent<ZDGRemoveAfterTime> ().createdInAdrenalineMode = true;
 				spawnGap += 0.5f;
 				generatedObstacles.Add (obstacle);

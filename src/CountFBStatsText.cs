@@ -65,31 +65,31 @@ namespace ZombDrive
 
                 if (playerField == "AchievementsGot")
                 {
-                    int val = (int)Mathf.Lerp(startValue, (int)GameController.instance.GetCollectedAchievementCount(), percentageComplete);
+                    int val = (int)Mathf.Lerp(startValue, GameController.instance.GetCollectedAchievementCount(), percentageComplete);
                     textComponent.text = System.Convert.ToString(val);
                 }
 
                 if (playerField == "ZombiesHit")
                 {
-                    int val = (int)Mathf.Lerp(startValue, (int)GameController.instance.zombiesHit, percentageComplete);
+                    int val = (int)Mathf.Lerp(startValue, GameController.instance.zombiesHit, percentageComplete);
                     textComponent.text = System.Convert.ToString(val);
                 }
 
                 if (playerField == "CarsUnlocked")
                 {
-                    int val = (int)Mathf.Lerp(startValue, (int)GameController.instance.carsUnlockedCount, percentageComplete);
+                    int val = (int)Mathf.Lerp(startValue, GameController.instance.carsUnlockedCount, percentageComplete);
                     textComponent.text = System.Convert.ToString(val);
                 }
 
                 if (playerField == "ZombBucks")
                 {
-                    int val = (int)Mathf.Lerp(startValue, (int)GameController.instance.zombBucks, percentageComplete);
+                    int val = (int)Mathf.Lerp(startValue, GameController.instance.zombBucks, percentageComplete);
                     textComponent.text = System.Convert.ToString(val);
                 }
 
                 if (playerField == "GiftsReceived")
                 {
-                    int val = (int)Mathf.Lerp(startValue, (int)GameController.instance.giftsReceived, percentageComplete);
+                    int val = (int)Mathf.Lerp(startValue, GameController.instance.giftsReceived, percentageComplete);
                     textComponent.text = System.Convert.ToString(val);
                 }
 

@@ -18,11 +18,11 @@ namespace ZombDrive
 			// frame, so it follows the fill in both directions.
 			if (this.damageSliderFillImage.fillAmount < 0.2f)
 			{
-				this.damageSliderFillImage.color = (Color32)new Color32(217, 30, 24, 200);
+				this.damageSliderFillImage.color = new Color32(217, 30, 24, 200);
 			}
 			else
 			{
-				this.damageSliderFillImage.color = (Color32)new Color32(18, 87, 45, 200);
+				this.damageSliderFillImage.color = new Color32(18, 87, 45, 200);
 			}
 		}
 	}

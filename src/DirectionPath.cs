@@ -59,7 +59,7 @@ namespace ZombDrive
 			{
 				// Arrows sit 1 unit apart along z from startPosition, are laid flat by the 90° x
 				// rotation, and are parented to this path.
-				GameObject instance = Instantiate(arrowSprite, new Vector3(this.startPosition.x, this.startPosition.y, startPosition.z + i), Quaternion.Euler(new Vector3(90f, -90f, 0f)), transform) as GameObject;
+				GameObject instance = Instantiate(arrowSprite, new Vector3(this.startPosition.x, this.startPosition.y, startPosition.z + i), Quaternion.Euler(new Vector3(90f, -90f, 0f)), transform);
 				this.instances.Add(instance);
 				yield return new WaitForSeconds(this.stepTime);
 			}
@@ -72,7 +72,7 @@ namespace ZombDrive
 		{
 			foreach (DirectionFollowPath directionFollowPathPart in this.directionFollowPath)
 			{
-				GameObject instance = Instantiate(arrowSprite) as GameObject;
+				GameObject instance = Instantiate(arrowSprite);
 				// worldPositionStays false makes the following position and rotation local to this
 				// path.
 				instance.transform.SetParent(transform, false);

@@ -22,7 +22,7 @@ namespace ZombDrive
 			// fuelSliderPulseTransparency.
 			if (this.fuelSliderFillImage.fillAmount < 0.1f)
 			{
-				this.fuelSliderFillImage.color = (Color32)new Color32(211, 84, 0, 200);
+				this.fuelSliderFillImage.color = new Color32(211, 84, 0, 200);
 				// Maps sin from -1..1 to 0..1. One pulse lasts 2π/fuelSliderPulseSpeed seconds,
 				// for example about 1.57 s at speed 4.
 				float pulse = (Mathf.Sin(Time.time * this.fuelSliderPulseSpeed) + 1) / 2;
@@ -31,7 +31,7 @@ namespace ZombDrive
 			else
 			{
 				// The icon alpha is not reset in this branch, so it keeps the last pulsed value.
-				this.fuelSliderFillImage.color = (Color32)new Color32(171, 20, 15, 200);
+				this.fuelSliderFillImage.color = new Color32(171, 20, 15, 200);
 			}
 		}
 	}

@@ -1578,7 +1578,7 @@ namespace ZombDrive
 			{
 				string fileContent = File.ReadAllText(Application.persistentDataPath + "/playerData.dat");
 				string decryptData = Cipher.Decrypt(fileContent);
-				Dictionary<string, object> jsonDict = (Dictionary<string, object>) (MiniJSON.Json.Deserialize(decryptData) as Dictionary<string, object>);
+				Dictionary<string, object> jsonDict = MiniJSON.Json.Deserialize(decryptData) as Dictionary<string, object>;
 
 				using (SHA1 sha1Hash = SHA1.Create())
 				{

@@ -212,13 +212,13 @@ namespace ZombDrive {
 			switch (GameController.instance.selectedCarId)
 			{
 				case "car1":
-				deathInstance = (GameObject)Instantiate(car1DeathEffect, this.transform.position, this.transform.rotation);
+				deathInstance = Instantiate(car1DeathEffect, this.transform.position, this.transform.rotation);
 				break;
 				case "car2":
-				deathInstance = (GameObject)Instantiate(car2DeathEffect, this.transform.position, this.transform.rotation);
+				deathInstance = Instantiate(car2DeathEffect, this.transform.position, this.transform.rotation);
 				break;
 				case "car3":
-				deathInstance = (GameObject)Instantiate(car3DeathEffect, this.transform.position, this.transform.rotation);
+				deathInstance = Instantiate(car3DeathEffect, this.transform.position, this.transform.rotation);
 				break;
 				case "car4":
                 deathInstance = Instantiate(car4DeathEffect, this.transform.position, this.transform.rotation);
@@ -230,7 +230,7 @@ namespace ZombDrive {
 				deathInstance = Instantiate(car6DeathEffect, this.transform.position, this.transform.rotation);
 				break;
 				default:
-				deathInstance = (GameObject)Instantiate(car1DeathEffect, this.transform.position, this.transform.rotation);
+				deathInstance = Instantiate(car1DeathEffect, this.transform.position, this.transform.rotation);
 				break;
 			}
 
