@@ -44,7 +44,7 @@ namespace ZombDrive
             return hex.ToString();
         }
 
-        public static bool VerifySha15Hash(SHA1 sha1Hash, string input, string hash)
+        public static bool VerifySha1Hash(SHA1 sha1Hash, string input, string hash)
         {
             return string.Equals(GetSha1Hash(sha1Hash, input), hash, StringComparison.OrdinalIgnoreCase);
         }

@@ -1588,7 +1588,7 @@ namespace ZombDrive
 					
 					string dataToHash = MiniJSON.Json.Serialize(jsonDict);
 					
-					if (Cipher.VerifySha15Hash(sha1Hash, dataToHash, currentHashCheckSum))
+					if (Cipher.VerifySha1Hash(sha1Hash, dataToHash, currentHashCheckSum))
 					{
 						Debug.Log("The save hashes are the same.");
 					}
