@@ -102,7 +102,7 @@ namespace ZombDrive
             int minDistance = 0;
             // The larger of the previous best and this run's distance; the bar's scale is based on
             // it so that neither value overflows the slider.
-            float min = gameController.lastHighestDistanceDriven < gameController.drivenPercents? gameController.drivenPercents : gameController.lastHighestDistanceDriven;
+            float min = gameController.lastHighestDistanceDriven < gameController.drivenDistanceInThisRun? gameController.drivenDistanceInThisRun : gameController.lastHighestDistanceDriven;
             // The list was sorted just above, so the first start distance beyond the reached
             // distance is the nearest one ahead. For example, with starts 50, 120, 300 and a reach
             // of 130, the bar maxes out at 300.
@@ -128,12 +128,12 @@ namespace ZombDrive
             // On a new best, the first fill stops at the old best after 0.7 s and
             // FillProgressSlider2 covers the gain. Otherwise a single 2.4 s fill runs up to this
             // run's distance.
-            if (gameController.lastHighestDistanceDriven < gameController.drivenPercents) {
+            if (gameController.lastHighestDistanceDriven < gameController.drivenDistanceInThisRun) {
                 durationProgressSlider1 = 0.7f;
                 currentProgressSliderValue = gameController.lastHighestDistanceDriven;
             } else {
                 durationProgressSlider1 = 2.4f;
-                currentProgressSliderValue = gameController.drivenPercents;
+                currentProgressSliderValue = gameController.drivenDistanceInThisRun;
             }
 
             // Chapter mode skips the second-chance panel and goes straight to the results
@@ -192,7 +192,7 @@ namespace ZombDrive
                 currentProgressSlider.value = Mathf.Lerp(0, currentProgressSliderValue, t / durationProgressSlider1);
                 yield return null;
             }
-            if (gameController.lastHighestDistanceDriven < gameController.drivenPercents) {
+            if (gameController.lastHighestDistanceDriven < gameController.drivenDistanceInThisRun) {
                 durationProgressSlider2 = 1.7f;
                 StartCoroutine("FillProgressSlider2");
             }
@@ -201,8 +201,8 @@ namespace ZombDrive
         private IEnumerator FillProgressSlider2() {
             for (float t = 0; t < durationProgressSlider2; t += Time.deltaTime) {
                 // Lerping from the slider's current value toward the target gives an ease-out. The
-                // bar moves fast at first and slows near drivenPercents.
-                currentProgressSlider.value = Mathf.Lerp(currentProgressSlider.value, gameController.drivenPercents, t / durationProgressSlider2);
+                // bar moves fast at first and slows near drivenDistanceInThisRun.
+                currentProgressSlider.value = Mathf.Lerp(currentProgressSlider.value, gameController.drivenDistanceInThisRun, t / durationProgressSlider2);
                 yield return null;
             }
         }
@@ -235,7 +235,7 @@ namespace ZombDrive
             startedLerpingTimeDistanceImage = Time.time;
             distanceImageText.text = "0";
             InvokeRepeating("CountMoveInDistanceImage", 0.05f, 0.05f);
-            if (gameController.drivenPercents > 0) {
+            if (gameController.drivenDistanceInThisRun > 0) {
                 gameController.gameplayMusic.PlayResultCounterSfxClip();
             }
 
@@ -255,7 +255,7 @@ namespace ZombDrive
                 // Each count-up lasts one second. durationFraction is elapsed seconds, and
                 // Mathf.Lerp clamps anything past 1, so late ticks show the final value.
                 float durationFraction = coveredTime / 1f;
-                float distDifference = gameController.drivenPercents - gameController.lastHighestDistanceDriven;
+                float distDifference = gameController.drivenDistanceInThisRun - gameController.lastHighestDistanceDriven;
                 // The split "old + gain" form only applies when there was an earlier best and this
                 // run beat it. For example, an old best of 40 and a run of 55 ends as "40 mi + 15
                 // mi".
@@ -266,7 +266,7 @@ namespace ZombDrive
                     int current = (int)Mathf.Lerp(0, distDifference, durationFraction);
                     distanceImageText.text = previous + " mi" + " + " + current + " mi";
                 } else {
-                    int current = (int)Mathf.Lerp(0, gameController.drivenPercents, durationFraction);
+                    int current = (int)Mathf.Lerp(0, gameController.drivenDistanceInThisRun, durationFraction);
                     distanceImageText.text = current + " mi";
                 }
 
@@ -348,7 +348,7 @@ namespace ZombDrive
                     isLerpingZombBucksEarnedImage = false;
                     // The high score stamp is shown only after the money counter finishes, and
                     // only when this run's distance beats the previous best.
-                    if (gameController.drivenPercents > gameController.lastHighestDistanceDriven) {
+                    if (gameController.drivenDistanceInThisRun > gameController.lastHighestDistanceDriven) {
                         Invoke("DisplayHighScoreStamp", 0f);
                     }
                 }
@@ -409,7 +409,7 @@ namespace ZombDrive
             gameController.gameCanvas.gameObject.SetActive(true);
             // This run's distance is removed from the lifetime total so it is not counted twice
             // when the resumed run ends.
-            GameController.instance.totalDistanceDriven -= gameController.drivenPercents;
+            GameController.instance.totalDistanceDriven -= gameController.drivenDistanceInThisRun;
             Destroy(gameController.playerObject.deathInstance);
             gameController.playerObject.fuel = gameController.playerObject.fuelMax;
             gameController.playerObject.health = gameController.playerObject.healthMax;
@@ -427,7 +427,7 @@ namespace ZombDrive
             gameController.playerObject.cameraAimation.Stop();
             gameController.environmentController.ResumeGroundRepeat();
             gameController.GetComponent<RandomObstacleGenerator>().StartObstacleGenerator();
-            gameController.mainCameraTransform.localPosition = gameController.oldCameraTransform;
+            gameController.mainCameraTransform.localPosition = gameController.oldCameraPosition;
             gameController.mainCameraTransform.GetComponent<Grayscale>().enabled = false;
             // The last touched object is removed so the car does not respawn inside whatever ended
             // the run.

@@ -184,7 +184,7 @@ namespace ZombDrive
                 }
 				if (obstacle.spawningObjects.Count > 0 && (Random.Range(1, 100) < obstacle.spawnChance)) {
 					//instantiate the object for spawning
-					for (int d = Random.Range(1, obstacle.maxPossibleSpawnCount + 1), i = 0; i < d; i++) {
+					for (int spawnCount = Random.Range(1, obstacle.maxPossibleSpawnCount + 1), i = 0; i < spawnCount; i++) {
 
                         bool canSpawn = true;
                         GameObject generatedObstacle;

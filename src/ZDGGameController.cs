@@ -134,7 +134,7 @@ namespace ZombDrive
         public GameObject adreanlineLevelGround2;
         public GameplayMusic gameplayMusic;
         [System.NonSerialized]
-        public Vector3 oldCameraTransform;
+        public Vector3 oldCameraPosition;
         [System.NonSerialized]
         public Quaternion oldCameraRotation;
         public GameObject particleEffects;
@@ -142,7 +142,7 @@ namespace ZombDrive
         [System.NonSerialized]
         public int earnedMoneyInThisRun;
         [System.NonSerialized]
-        public float drivenPercents;
+        public float drivenDistanceInThisRun;
         [System.NonSerialized]
         public float lastHighestDistanceDriven = 0f;
         [System.NonSerialized]
@@ -273,24 +273,24 @@ namespace ZombDrive
 
             // Makes sure the scene has an entry in the chapter data before its fields are read at
             // the end of Start. The JSON is parsed again after the entry is created.
-            var jsn1 = new JSONObject(GameController.instance.chaptersUnlocked);
-            if (!jsn1.HasField(SceneManager.GetActiveScene().name))
+            var chaptersUnlockedJsonObj = new JSONObject(GameController.instance.chaptersUnlocked);
+            if (!chaptersUnlockedJsonObj.HasField(SceneManager.GetActiveScene().name))
             {
                 GameController.instance.ChangeDistanceDriven(SceneManager.GetActiveScene().name, 0f);
                 GameController.instance.ChangeZombiesHit(SceneManager.GetActiveScene().name, 0f);
-                jsn1 = new JSONObject(GameController.instance.chaptersUnlocked);
+                chaptersUnlockedJsonObj = new JSONObject(GameController.instance.chaptersUnlocked);
             }
 
             gameplayMusic.MuteMusic(!GameController.instance.musicOn);
             gameplayMusic.MuteSFX(!GameController.instance.sfxOn);
 
-            oldCameraTransform = mainCameraTransform.localPosition;
+            oldCameraPosition = mainCameraTransform.localPosition;
             oldCameraRotation = mainCameraTransform.localRotation;
 
             // These are the record distance and the cumulative zombie count from earlier runs.
             // GameEnd compares against and adds to them.
-            lastHighestDistanceDriven = System.Convert.ToSingle(jsn1.GetField(SceneManager.GetActiveScene().name).GetField("lastDistanceDriven").ToString());
-            previousZombiesHit = System.Convert.ToSingle(jsn1.GetField(SceneManager.GetActiveScene().name).GetField("zombiesHit").ToString());
+            lastHighestDistanceDriven = System.Convert.ToSingle(chaptersUnlockedJsonObj.GetField(SceneManager.GetActiveScene().name).GetField("lastDistanceDriven").ToString());
+            previousZombiesHit = System.Convert.ToSingle(chaptersUnlockedJsonObj.GetField(SceneManager.GetActiveScene().name).GetField("zombiesHit").ToString());
         }
 
         void Update()
@@ -970,7 +970,7 @@ namespace ZombDrive
                 previousCameraLocation = cameraHolder.position;
                 previousPlayerLocation = playerObject.transform.position;
                 playerObject.transform.position = new Vector3(adrenalineModeSpawnPoint.position.x, 0f, adrenalineModeSpawnPoint.position.z);
-                oldCameraTransform = mainCameraTransform.localPosition;
+                oldCameraPosition = mainCameraTransform.localPosition;
                 oldCameraRotation = mainCameraTransform.localRotation;
                 mainCameraTransform.localPosition = new Vector3(0f, 3f, -4f);
                 mainCameraTransform.localRotation = Quaternion.Euler(new Vector3(25f, 0f, 0f));
@@ -989,7 +989,7 @@ namespace ZombDrive
                 moneyMultiplierDisplay.SetActive(true);
                 drivenDistanceText.gameObject.SetActive(true);
                 adrenalineTimeLeftPanel.SetActive(false);
-                mainCameraTransform.localPosition = oldCameraTransform;
+                mainCameraTransform.localPosition = oldCameraPosition;
                 mainCameraTransform.localRotation = oldCameraRotation;
                 mainCameraShake.ReadRotationDefaults();
                 // The car comes back on the road centre line (x = 0) at its saved depth. The speed
@@ -1236,12 +1236,12 @@ namespace ZombDrive
             {
                 // The value is the straight-line distance from the start position. It updates the
                 // per-scene record only when it beats the record read at Start.
-                drivenPercents = Vector3.Distance(playerObject.transform.position, levelStartPosition);
-                GameController.instance.totalDistanceDriven += drivenPercents;
+                drivenDistanceInThisRun = Vector3.Distance(playerObject.transform.position, levelStartPosition);
+                GameController.instance.totalDistanceDriven += drivenDistanceInThisRun;
 
-                if (drivenPercents > lastHighestDistanceDriven)
+                if (drivenDistanceInThisRun > lastHighestDistanceDriven)
                 {
-                    GameController.instance.ChangeDistanceDriven(SceneManager.GetActiveScene().name, drivenPercents);
+                    GameController.instance.ChangeDistanceDriven(SceneManager.GetActiveScene().name, drivenDistanceInThisRun);
                 }
 
                 // The stored zombie count for the scene is cumulative: the count read at Start

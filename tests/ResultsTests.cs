@@ -31,7 +31,7 @@ namespace ZombDrive.Tests
                 Assert.Equal(earned, game.Controller.zombBucks);
                 Assert.Equal("1000", game.Text("RewindForMoneyButton/Text"));
                 game.Do("tap SkipButton", "wait 5");
-                Assert.Equal((int)game.Level.drivenPercents + " mi", game.Text("DistanceImage/Text"));
+                Assert.Equal((int)game.Level.drivenDistanceInThisRun + " mi", game.Text("DistanceImage/Text"));
                 Assert.Equal(game.Level.currentZombiesHit.ToString(), game.Text("ZombiesHitImage/Text"));
                 Assert.Equal(earned.ToString(), game.Text("ZombBucksEarnedImage/Text"));
                 Assert.NotNull(game.Find("HighScorePanel"));
