@@ -62,13 +62,6 @@ namespace ZombDrive
 
         void Update()
         {
-            float totalContentLength = 0f;
-
-            foreach (Transform child in contentItems)
-            {
-                totalContentLength += unitLength;
-            }
-
             if (!isDragging)
             {
                 // Eases toward destinationPos only while not dragging; the factor of 3 per second
