@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System;
-using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using UnityEngine.Advertisements;
