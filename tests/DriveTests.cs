@@ -7,20 +7,11 @@ namespace ZombDrive.Tests
 {
     public class DriveTests
     {
-        static Game FreeModeDrive()
-        {
-            Game game = new Game();
-            game.ToMenu(freeMode: true);
-            game.ToDrive("FreeModeItem");
-            game.Do("wait 1.5");
-            return game;
-        }
-
         /// <summary>A run hits a zombie, earns money by the multiplier and ends with the results screen.</summary>
         [Fact]
         public void RunHitsZombieEarnsMoneyAndEndsWithResults()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 Assert.Equal(game.Controller.GetShieldHealth(), game.Player.health);
                 game.Place("Zombie", 4f);
@@ -41,7 +32,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void RockTakesShieldEngineAndTireDamage()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 float health = game.Player.health, engine = game.Player.engine, tires = game.Player.tires;
                 game.Place("Rock", 3f);
@@ -58,7 +49,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void RockOnTheLastShieldPointWrecksTheCar()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 game.Player.health = 1f;
                 game.Place("Rock", 3f);
@@ -75,7 +66,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void SteeringIntoTheEdgeBouncesAndDamages()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 float health = game.Player.health;
                 game.Do("hold SteerLeft");
@@ -90,7 +81,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void EmptyTankEndsTheRunOutOfFuel()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 game.Player.fuel = 0.5f;
                 game.Do("wait 1");
@@ -105,14 +96,14 @@ namespace ZombDrive.Tests
         [Fact]
         public void WornTiresBlowAndWornEngineFails()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 game.Player.tires = 0f;
                 game.Do("wait 4", "tap SkipButton");
                 Assert.True(game.Level.tiresBlowed);
                 Assert.NotNull(game.Find("TireBlowoutTitle"));
             }
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 game.Player.engine = 0f;
                 game.Do("wait 7", "tap SkipButton");
@@ -126,7 +117,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void AdrenalineModeTurnsOnAndRunsOut()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 for (int i = 1; i <= 4; i++) game.Place("AdrenalinePickup", 3f * i);
                 game.Do("wait 2");
@@ -151,7 +142,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void MultiplierGrowsAndNewObstacleRewardIsPaid()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 for (int i = 0; i < 60 && game.Find("NewObstacleCanvas") == null; i++) game.Do("wait 0.5");
                 Assert.Equal("x2", game.Text("MoneyMultiplierDisplay/Text"));
@@ -166,7 +157,7 @@ namespace ZombDrive.Tests
         [Fact]
         public void PauseStopsTimeAndItsMenuWorks()
         {
-            using (Game game = FreeModeDrive())
+            using (Game game = Game.FreeModeDrive())
             {
                 game.Do("tap PauseButton");
                 Assert.Equal(0f, Time.timeScale);

@@ -73,6 +73,16 @@ namespace ZombDrive.Tests
             Assert.StartsWith("ZombRun", Engine.ActiveScene);
         }
 
+        /// <summary>A player with free mode open, a second and a half into its drive.</summary>
+        public static Game FreeModeDrive(int zombBucks = 0)
+        {
+            Game game = new Game();
+            game.ToMenu(zombBucks, freeMode: true);
+            game.ToDrive("FreeModeItem");
+            game.Do("wait 1.5");
+            return game;
+        }
+
         /// <summary>Runs the player's verbs; a verb the game can't take (such as a tap on a hidden object) fails the test.</summary>
         public void Do(params string[] lines)
         {

@@ -9,10 +9,7 @@ namespace ZombDrive.Tests
         /// <summary>A free-mode run that has hit zombies, ended by an empty tank.</summary>
         static Game EndedRun(int zombBucks = 0, int zombies = 2)
         {
-            Game game = new Game();
-            game.ToMenu(zombBucks, freeMode: true);
-            game.ToDrive("FreeModeItem");
-            game.Do("wait 1.5");
+            Game game = Game.FreeModeDrive(zombBucks);
             for (int i = 1; i <= zombies; i++) game.Place("Zombie", 3f * i);
             game.Do("wait 1");
             game.Player.fuel = 0.5f;
